@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJSON;
 using ZDatabase;
 using App.Model;
 using App.Widget;

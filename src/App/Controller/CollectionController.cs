@@ -1,7 +1,6 @@
 using App.Data;
 using App.Model;
 using App.Widget;
-using SimpleJSON;
 using UnityEngine;
 using ZDatabase;
 

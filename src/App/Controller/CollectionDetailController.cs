@@ -55,7 +55,7 @@ namespace App.Controller
             // Everything optional is hidden before the still or panel branch turns on only what it
             // needs.
             ResetView();
-            if (dt.type == CollectionDataTransfer.ViewType.Still)
+            if (dt.type == CollectionDataTransfer.ViewType.ScenarioStill)
             {
                 StartScenarioStillDetail();
             }

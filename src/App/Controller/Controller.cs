@@ -3,7 +3,6 @@ using UnityEngine;
 using Utage;
 
 using App.Model;
-using App.View;
 using App.Controller;
 using App.Data;
 

@@ -1,4 +1,3 @@
-using Boomlagoon.JSON;
 using UnityEngine;
 using WeldaNex;
 using App.Data;
@@ -36,7 +35,7 @@ namespace App.Controller
             RenvavoAssetBundleLoader.Instance.LoadEndrollAssets((result) =>
             {
                 Debug.Log("****** ErrorCode : " + result.errorCode);
-                if (result.errorCode == ErrorCode.NoError)
+                if (result.errorCode == AssetBundleLoader.ErrorCode.None)
                 {
                     // The photo assets are numbered 1 to 8 and must match the LWF texture names
                     // built here.

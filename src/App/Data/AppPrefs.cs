@@ -1,6 +1,7 @@
 using UnityEngine;
 
 namespace App.Data {
+    using ZDatabase = global::ZDatabase.ZDatabase;
     /// <summary>
     /// Every value is stored encrypted under a fixed key; changing a key name leaves the data saved
     /// under the old name unreadable.

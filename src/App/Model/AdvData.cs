@@ -128,7 +128,7 @@ namespace App.Model
         /// </summary>
         void LoadScenarioCallback(AssetBundleLoader.Result result, System.Action<AsyncResult> callback)
         {
-            if (result.errorCode == ErrorCode.None)
+            if (result.errorCode == AssetBundleLoader.ErrorCode.None)
             {
                 SetData(result.allAssets);
                 IsLoaded = true;

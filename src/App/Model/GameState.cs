@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 
-using App.Scene;
 using App.Data;
 using System;
 
@@ -815,7 +814,7 @@ public class SceneState : AppModel
             if (IsSpecialStory) {
                 return (s.PreEndingCleared && IsLastScene);
             }
-            if (s.LastClearStatus != StoryState.ClearStatus.None && !s.EndingCleared) {
+            if (s.LastClearStatus != StoryState.ClearStatus.NotClear && !s.EndingCleared) {
                 return IsLastScene;
             }
             return false;

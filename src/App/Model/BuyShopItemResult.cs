@@ -1,0 +1,26 @@
+using UnityEngine;
+
+namespace App.Model
+{
+	public class BuyShopItemResult : APIResponse
+	{
+		public BuyShopItemResult()
+		{
+		}
+
+		/// <summary>
+		/// Tickets after the purchase.
+		/// </summary>
+		public int ticket;
+
+		public override APIResponse CreateNew (WWW www)
+		{
+			return APIResponse.Create<BuyShopItemResult>(www);
+		}
+
+		public override APIResponse CreateNew (string jsonText)
+		{
+			return APIResponse.Create<BuyShopItemResult>(jsonText);
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace App.Model
+{
+	public enum Language
+	{
+		Japanese,
+		English,
+	}
+}

@@ -1,0 +1,55 @@
+using UnityEngine;
+using System;
+
+using App.Model;
+
+namespace App.Widget
+{
+	/// <summary>
+	/// Asks for the game's language on the first start. Without the box in the scene, Show does
+	/// nothing and the callback is never called.
+	/// </summary>
+	public class LanguageSelectBox : SingletonWidget<LanguageSelectBox>
+	{
+		[SerializeField]
+		UIButton japaneseButton;
+		[SerializeField]
+		UIButton englishButton;
+
+		Action<Language> callback;
+
+		void Awake()
+		{
+			japaneseButton.onClick.Add(new EventDelegate(OnJapanese));
+			englishButton.onClick.Add(new EventDelegate(OnEnglish));
+		}
+
+		public static void Show(Action<Language> callback_)
+		{
+			if(Instance == null)
+				return;
+			Instance.callback = callback_;
+			Instance.gameObject.SetActive(true);
+		}
+
+		void OnJapanese()
+		{
+			Select(Language.Japanese);
+		}
+
+		void OnEnglish()
+		{
+			Select(Language.English);
+		}
+
+		// Hidden before the callback runs, which may load another scene.
+		void Select(Language language)
+		{
+			var callback_ = callback;
+			callback = null;
+			gameObject.SetActive(false);
+			if(callback_ != null)
+				callback_(language);
+		}
+	}
+}

@@ -1,0 +1,29 @@
+// Stand-in for NGUI's UIGrid and UIScrollView (NGUI not shipped): the grid places its children one under another.
+using UnityEngine;
+
+public class UIGrid : MonoBehaviour
+{
+	public float cellHeight = 200f;
+	public bool hideInactive = true;
+
+	public void Reposition()
+	{
+		int row = 0;
+		for (int i = 0; i < transform.childCount; i++)
+		{
+			Transform child = transform.GetChild(i);
+			if (hideInactive && !child.gameObject.activeSelf)
+				continue;
+			child.localPosition = new Vector3(0f, -cellHeight * row, child.localPosition.z);
+			row++;
+		}
+	}
+}
+
+public class UIScrollView : MonoBehaviour
+{
+	// Nothing scrolls without a screen, so the view is always at its start.
+	public void ResetPosition()
+	{
+	}
+}
