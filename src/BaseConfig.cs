@@ -1,6 +1,6 @@
 /// <summary>
 /// The server addresses are not fixed in the build: whoever starts the game sets them before the
-/// first request (for example "http://127.0.0.1:PORT/api/" and ".../assets/").
+/// first request (the example host points them at its stand-in server).
 /// </summary>
 public static class BaseConfig {
 

@@ -189,6 +189,9 @@ namespace UnityEngine
 
 		static object Map(object o, Dictionary<Object, Object> map)
 		{
+			// A button's callback bound to a component of the copied hierarchy calls the copy.
+			if (o is EventDelegate d && d.callback.Target is Object t && map.TryGetValue(t, out var target))
+				return new EventDelegate((EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), target, d.callback.Method));
 			return o is Object key && map.TryGetValue(key, out var to) ? to : o;
 		}
 	}

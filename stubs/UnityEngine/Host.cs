@@ -62,6 +62,7 @@ namespace UnityEngine
 		public static void LoadScene(string name)
 		{
 			foreach (var g in all.Where(g => !g.isPrefab && !g.keepOnLoad && g.transform.parent == null).ToList()) DestroyNow(g);
+			all.RemoveAll(g => g.isPrefab); // the old scene's prefabs are no longer referenced
 			Application.loadedLevelName = name;
 			Build(() => SceneBuilder?.Invoke(name));
 		}

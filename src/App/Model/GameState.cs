@@ -641,6 +641,7 @@ public class SceneState : AppModel
         get { return this.Chapter.Story; }
     }
 
+    [XmlType("SceneStatePlayStatus")]
     public enum PlayStatus
     {
         Locked,

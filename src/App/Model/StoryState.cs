@@ -130,7 +130,7 @@ namespace App.Model {
 			return true;
 		}}
 
-		public ClearStatus LastClearStatus { get; private set; }
+		public ClearStatus LastClearStatus { get; set; }
 
 		/// <summary>
 		/// Needs total_chapter - 1 cleared chapters, e.g. 4 of 5, so the final chapter can still be
