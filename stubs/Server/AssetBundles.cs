@@ -135,12 +135,14 @@ namespace StandIn
 			files.Add(("story" + n + "_ep.scenario", Utf8(epilogue.ToString())));
 		}
 
-		// Three pages, a choice that sets Score and Choice (the strings GameState.LastChoiceResult knows),
+		// Pages (one without the name, one without the GUI), a choice that sets Score and Choice (the strings GameState.LastChoiceResult knows),
 		// a closing page, then the message AdvStoryController.OnDoCommand ends a scene with.
 		static string Scene(string label, string title)
 		{
 			return "*" + label + "\n"
 				+ title + "\n"
+				+ "@param NameOff=true\nAoi: (a voice from somewhere) Good morning.\n@param NameOff=false\n"
+				+ "@param GUIOff=true\nThe sky over the station.\n@param GUIOff=false\n"
 				+ "Aoi: You came! I was waiting for you.\n"
 				+ "Aoi: Where shall we go today?\n"
 				+ "@select " + label + "_a|Park " + label + "_b|Station\n"

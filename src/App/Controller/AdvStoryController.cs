@@ -248,7 +248,7 @@ namespace App.Controller
 
         void EnableGui(bool enabled)
         {
-            SetNameActive(enabled);
+            SetNameActive(enabled && !GetNameOffFlag());
             SetMessageActive(enabled);
             SetMenuActive(enabled);
         }
