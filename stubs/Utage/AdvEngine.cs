@@ -1,4 +1,4 @@
-// Stand-in for Utage's AdvEngine (Utage not shipped): a plain runner of the scenario text format in the team contract, not the engine.
+// Stand-in for Utage's AdvEngine (Utage not shipped): a plain runner of the scenario text format in README, not the engine.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
