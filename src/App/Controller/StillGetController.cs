@@ -136,7 +136,7 @@ namespace App.Controller {
             MessageBox.ShowYesNoWithCloseCallback(Localization.Get("confirm_shop"), delegate(MessageBox.Selection s) {
                 if (s == MessageBox.Selection.Yes) {
                     ShopBox.Instance.Show(gameObject, null, delegate(BuyShopItemResult r) {
-                        if (r.ticket > 0) userInfo.ticket += r.ticket;
+                        if (r.ticket > 0) userInfo.ticket = r.ticket;
                         OnSaveStill();
                     });
                 }
