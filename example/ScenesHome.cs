@@ -184,7 +184,7 @@ public static partial class Scenes
 	static void Setting()
 	{
 		var setting = Add<SettingController>("Controller");
-		Add<BgmPlayer>("Bgm");
+		Add<BgmPlayer>("Music");
 		setting.bgmSlider = Slider("Bgm", null, setting.OnChangeBgm);
 		setting.seSlider = Slider("Se", null, setting.OnChangeSe);
 		// NGUI hands the field's text to the submit target.
