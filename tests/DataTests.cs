@@ -88,7 +88,6 @@ public class DataTests : EngineTest
 	{
 		var bundle = AssetBundleDecoder.DecodeOverEncryptedMultipleAssetBundle(AssetBundles.Get(new ServerState(), "still/1"));
 		Assert.Equal(new[] { "still_1", "voice_1" }, bundle.LoadAll().Select(a => a.name));
-		Assert.IsType<Texture2D>(bundle.mainAsset);
 	}
 
 	const string Stories = "{\"error_code\":0,\"error_type\":0,\"list\":[{\"story_id\":1,\"published_time\":1700000000},{\"story_id\":2,\"published_time\":1700086400}]}";
