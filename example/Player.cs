@@ -92,8 +92,6 @@ public class Player
 			break;
 		case "look":
 			break;
-		case "quit":
-			return "";
 		default:
 			problem = "unknown command " + verb;
 			break;
@@ -117,23 +115,28 @@ public class Player
 			text.Append("error: " + same.Key + (same.Count() > 1 ? " (" + same.Count() + " times)" : "") + "\n");
 		errorsShown = Host.Errors.Count;
 		var names = Buttons().ToDictionary(b => b.Value, b => b.Key);
-		var dialogs = new List<GameObject>();
 		var lines = new List<string>();
-		foreach (var root in Roots())
-			Describe(root, lines, names, dialogs);
+		int dialogsAt = -1;
+		foreach (var g in InOrder())
+		{
+			if (g.GetComponent<MessageBox>() != null)
+			{
+				if (dialogsAt < 0)
+					dialogsAt = lines.Count;
+				lines.Add("-- " + g.name + " --");
+			}
+			Describe(g, lines, names);
+		}
+		var story = new List<string>();
 		var engine = UnityEngine.Object.FindObjectOfType<AdvEngine>();
 		if (engine != null && engine.IsWaitPage)
 		{
 			string speaker = Shown(engine.nameText) && engine.nameText.text != "" ? engine.nameText.text + ": " : "";
-			lines.Add("Page: " + speaker + (Shown(engine.messageText) ? engine.messageText.text : "(window hidden)"));
+			story.Add("Page: " + speaker + (Shown(engine.messageText) ? engine.messageText.text : "(window hidden)"));
 		}
 		if (engine != null && engine.SelectionManager.IsWaitSelect)
-			lines.Add("Choices: " + string.Join("  ", engine.SelectionManager.Selections.Select((s, i) => (i + 1) + ") " + s.Text)));
-		foreach (var dialog in dialogs)
-		{
-			lines.Add("-- " + dialog.name + " --");
-			Describe(dialog, lines, names, null);
-		}
+			story.Add("Choices: " + string.Join("  ", engine.SelectionManager.Selections.Select((s, i) => (i + 1) + ") " + s.Text)));
+		lines.InsertRange(dialogsAt < 0 ? lines.Count : dialogsAt, story);
 		foreach (var line in lines)
 			text.Append(line + "\n");
 		return text.ToString();
@@ -175,17 +178,12 @@ public class Player
 		return area != null && area.gameObject.activeInHierarchy;
 	}
 
-	static IEnumerable<GameObject> Roots()
-	{
-		return Host.Objects.Where(g => g.transform.parent == null && g.activeSelf);
-	}
-
 	// Message boxes come after the rest of the screen, as they lie on top of it.
 	static IEnumerable<GameObject> InOrder()
 	{
 		var dialogs = new List<GameObject>();
 		var all = new List<GameObject>();
-		foreach (var root in Roots())
+		foreach (var root in Host.Objects.Where(g => g.transform.parent == null && g.activeSelf))
 			Walk(root, all, dialogs);
 		foreach (var dialog in dialogs)
 			Walk(dialog, all, null);
@@ -226,13 +224,8 @@ public class Player
 		return list;
 	}
 
-	static void Describe(GameObject g, List<string> lines, Dictionary<UIButton, string> names, List<GameObject> dialogs)
+	static void Describe(GameObject g, List<string> lines, Dictionary<UIButton, string> names)
 	{
-		if (dialogs != null && g.GetComponent<MessageBox>() != null)
-		{
-			dialogs.Add(g);
-			return;
-		}
 		var input = g.GetComponent<UIInput>();
 		var label = g.GetComponent<UILabel>();
 		var slider = g.GetComponent<UISlider>();
@@ -258,12 +251,6 @@ public class Player
 			Inline(lines, "(" + g.name + ")");
 		if (button != null && names.ContainsKey(button))
 			Inline(lines, "[" + names[button] + (toggle != null && toggle.value ? " (on)" : "") + "]");
-		for (int i = 0; i < g.transform.childCount; i++)
-		{
-			var child = g.transform.GetChild(i).gameObject;
-			if (child.activeSelf)
-				Describe(child, lines, names, dialogs);
-		}
 	}
 
 	// Buttons and marks that follow one another share a line.

@@ -1,6 +1,7 @@
 // Scenes around the stories: Top, DailyPanel, Summary, Collection, CollectionDetail, GiftBox, Setting.
 using UnityEngine;
 using App.Controller;
+using App.Model;
 using App.Widget;
 
 public static partial class Scenes
@@ -12,7 +13,7 @@ public static partial class Scenes
 		top.ticketLabel = Label("Tickets", null);
 		GoButton("Story", null, AppConfig.SummarySceneName);
 		GoButton("Collection", null, AppConfig.CollectionSceneName);
-		top.messageNoticeBadge = Sprite("GiftBadge", GoButton("Gift", null, AppConfig.GiftBoxSceneName).gameObject).GetComponent<UISprite>();
+		top.messageNoticeBadge = Add<UISprite>("GiftBadge", GoButton("Gift", null, AppConfig.GiftBoxSceneName).gameObject);
 		GoButton("Setting", null, AppConfig.SettingSceneName);
 		Button("Shop", null, top.OnShowShop);
 		Shop();
@@ -192,7 +193,7 @@ public static partial class Scenes
 		left.onSubmit.Add(new EventDelegate(() => setting.OnChangeLeftName(left.value)));
 		var right = setting.rightNameInput = Field("RightName", null);
 		right.onSubmit.Add(new EventDelegate(() => setting.OnChangeRightName(right.value)));
-		Validator();
+		Add<UserNameValidator>("Validator");
 		Button("Mail", null, setting.OpenInquiryMail);
 		WebButton("Help", null, "help", "title_help", false);
 		GoButton("Top", null, AppConfig.TopSceneName);

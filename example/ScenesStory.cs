@@ -19,7 +19,9 @@ public static partial class Scenes
 		fontFix.text = Resources.Load<TextAsset>("chars");
 		Add<AdxTrackingManager>("AdxTracking");
 		Add<PushNotificationManager>("PushNotification");
-		LanguageBox();
+		var language = Add<LanguageSelectBox>("LanguageBox", null, false);
+		Set(language, "japaneseButton", Button("Japanese", language.gameObject, null));
+		Set(language, "englishButton", Button("English", language.gameObject, null));
 		Common();
 	}
 
@@ -56,7 +58,7 @@ public static partial class Scenes
 		var intro = go.AddComponent<AdvIntroductionController>();
 		var story = go.AddComponent<AdvStoryController>();
 		Add<AdvData>("AdvData");
-		Validator();
+		Add<UserNameValidator>("Validator");
 
 		var engine = Add<AdvEngine>("AdvEngine");
 		var player = engine.gameObject.AddComponent<AdvScenarioPlayer>();
@@ -200,7 +202,7 @@ public static partial class Scenes
 		clear.epilogueInfoPanel = InfoPanel("EpilogueInfo", null);
 		clear.playButton = Button("Play", null, clear.OnPlayConfirm);
 		clear.playButtonTitle = Label("PlayTitle", clear.playButton.gameObject);
-		clear.webSiteButton = WebButton("WebSite", null, "official", "title_official", true).GetComponent<UIButton>();
+		clear.webSiteButton = WebButton("WebSite", null, "official", "title_official", true);
 		Button("Shop", null, clear.OnShowShop);
 		Button("Top", null, clear.OnGoToTop);
 		Shop();

@@ -15,11 +15,10 @@ public class BgmPlayer : MonoBehaviour
 	/// <summary>
 	/// Starts the music unless it is already playing.
 	/// </summary>
-	public AudioSource PlayAuto()
+	public void PlayAuto()
 	{
 		var source = GetComponent<AudioSource>();
 		if (!source.isPlaying)
 			source.Play();
-		return source;
 	}
 }

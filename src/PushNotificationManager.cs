@@ -7,8 +7,6 @@ using UnityEngine;
 /// </summary>
 public class PushNotificationManager : MonoBehaviour
 {
-	static PushNotificationManager instance;
-
 	/// <summary>
 	/// The scene's manager, made when the scene has none.
 	/// </summary>
@@ -16,12 +14,7 @@ public class PushNotificationManager : MonoBehaviour
 	{
 		get
 		{
-			if (instance == null)
-			{
-				instance = FindObjectOfType<PushNotificationManager>()
-					?? new GameObject("PushNotificationManager").AddComponent<PushNotificationManager>();
-			}
-			return instance;
+			return App.Data.SingletonHelper<PushNotificationManager>.GetInstance(true, false);
 		}
 	}
 

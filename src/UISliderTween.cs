@@ -29,13 +29,12 @@ public class UISliderTween : MonoBehaviour
 		if (!playing)
 			return;
 
-		float t = duration > 0f ? Mathf.Clamp01((Time.time - startTime) / duration) : 1f;
+		float t = Mathf.Clamp01((Time.time - startTime) / duration);
 		slider.value = from + (to - from) * t;
 		if (t >= 1f)
 		{
 			playing = false;
-			if (eventReceiver != null)
-				eventReceiver.SendMessage("OnFinishSliderTween", null, SendMessageOptions.DontRequireReceiver);
+			eventReceiver.SendMessage("OnFinishSliderTween");
 		}
 	}
 }

@@ -21,9 +21,6 @@ namespace WeldaNex
 			return false;
 		}
 
-		/// <summary>
-		/// Activates or deactivates every object in the list.
-		/// </summary>
 		public static void SetEnabledAll(GameObject[] objects, bool enabled)
 		{
 			foreach (GameObject obj in objects)

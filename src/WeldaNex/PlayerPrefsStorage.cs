@@ -35,15 +35,7 @@ namespace WeldaNex
 			{
 				return null;
 			}
-			try
-			{
-				return Convert.FromBase64String(PlayerPrefs.GetString(prefsKey));
-			}
-			catch (FormatException)
-			{
-				// A damaged entry reads as missing.
-				return null;
-			}
+			return Convert.FromBase64String(PlayerPrefs.GetString(prefsKey));
 		}
 
 		public override void Delete(string key)

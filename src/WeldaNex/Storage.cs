@@ -29,9 +29,9 @@ namespace WeldaNex
 		/// </summary>
 		public abstract void Clear();
 
-		public bool WriteString(string key, string text)
+		public void WriteString(string key, string text)
 		{
-			return Write(key, Encoding.UTF8.GetBytes(text));
+			Write(key, Encoding.UTF8.GetBytes(text));
 		}
 
 		public string ReadString(string key)

@@ -19,7 +19,6 @@ namespace App.Data.Purchase
 
 		public override void GetProductData(List<string> productIdentifiers, Callback<ProductListResponse> callback)
 		{
-			callback(new ProductListResponse());
 		}
 
 		public override void purchase(string productIdentifier)
@@ -61,7 +60,6 @@ namespace App.Data.Purchase
 		// Hands over at once every purchase still paid and not consumed.
 		public override void RegisterProceedNotConsumedPurchasesCallback(Callback<Transaction> callback)
 		{
-			proceedNotConsumedPurchasesCallback = callback;
 			foreach(var transaction in notConsumed.ToArray())
 				callback(transaction);
 		}

@@ -41,7 +41,7 @@ public static class Localization
 		if (asset == loaded)
 			return true;
 		loaded = asset;
-		List<List<string>> rows = ReadCsv(asset.text.TrimStart('\uFEFF'));
+		List<List<string>> rows = ReadCsv(asset.text);
 		languages = rows[0].GetRange(1, rows[0].Count - 1).ToArray();
 		table = new Dictionary<string, string[]>();
 		for (int i = 1; i < rows.Count; i++)

@@ -8,28 +8,17 @@ public class UIButtonColor : MonoBehaviour
 	{
 		Normal,
 		Hover,
-		Pressed,
-		Disabled,
 	}
 
-	public State state { get; set; }
+	// The host only taps, so nothing hovers.
+	public State state { get; }
 }
 
 public class UIButton : UIButtonColor
 {
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
-	bool clickable = true;
-
-	public bool isEnabled
-	{
-		get { return enabled && clickable; }
-		set
-		{
-			clickable = value;
-			state = value ? State.Normal : State.Disabled;
-		}
-	}
+	public bool isEnabled { get { return enabled; } }
 
 	/// <summary>
 	/// The host's tap. As under NGUI's camera, OnClick goes to every script on the object, this
@@ -43,7 +32,6 @@ public class UIButton : UIButtonColor
 
 	void OnClick()
 	{
-		if (isEnabled)
-			EventDelegate.Execute(onClick);
+		EventDelegate.Execute(onClick);
 	}
 }

@@ -1,20 +1,17 @@
-// Stand-in for NGUI's UIGrid and UIScrollView (NGUI not shipped): the grid places its children one under another.
+// Stand-in for NGUI's UIGrid and UIScrollView (NGUI not shipped): the grid places its shown children one under another, 200 apart.
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public float cellHeight = 200f;
-	public bool hideInactive = true;
-
 	public void Reposition()
 	{
 		int row = 0;
 		for (int i = 0; i < transform.childCount; i++)
 		{
 			Transform child = transform.GetChild(i);
-			if (hideInactive && !child.gameObject.activeSelf)
+			if (!child.gameObject.activeSelf)
 				continue;
-			child.localPosition = new Vector3(0f, -cellHeight * row, child.localPosition.z);
+			child.localPosition = new Vector3(0f, -200f * row, child.localPosition.z);
 			row++;
 		}
 	}

@@ -4,11 +4,8 @@ using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
-	public static UIInput current;
-
 	public UILabel label;
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
-	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	string text = "";
 
@@ -17,13 +14,9 @@ public class UIInput : MonoBehaviour
 		get { return text; }
 		set
 		{
-			value = value ?? "";
-			if (text == value)
-				return;
-			text = value;
+			text = value ?? "";
 			if (label != null)
 				label.text = text;
-			Notify(onChange);
 		}
 	}
 
@@ -33,15 +26,6 @@ public class UIInput : MonoBehaviour
 	public void Submit()
 	{
 		if (enabled && gameObject.activeInHierarchy)
-			Notify(onSubmit);
-	}
-
-	void Notify(List<EventDelegate> list)
-	{
-		if (current != null)
-			return;
-		current = this;
-		try { EventDelegate.Execute(list); }
-		finally { current = null; }
+			EventDelegate.Execute(onSubmit);
 	}
 }

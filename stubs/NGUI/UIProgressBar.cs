@@ -4,8 +4,6 @@ using UnityEngine;
 
 public class UIProgressBar : MonoBehaviour
 {
-	public static UIProgressBar current;
-
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	float currentValue = 1f;
@@ -19,12 +17,8 @@ public class UIProgressBar : MonoBehaviour
 			if (currentValue == clamped)
 				return;
 			currentValue = clamped;
-			if (current == null && enabled && gameObject.activeInHierarchy)
-			{
-				current = this;
-				try { EventDelegate.Execute(onChange); }
-				finally { current = null; }
-			}
+			if (enabled && gameObject.activeInHierarchy)
+				EventDelegate.Execute(onChange);
 		}
 	}
 }

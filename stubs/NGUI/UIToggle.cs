@@ -6,8 +6,6 @@ public class UIToggle : MonoBehaviour
 {
 	static List<UIToggle> list = new List<UIToggle>();
 
-	public static UIToggle current;
-
 	public int group;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
@@ -47,11 +45,6 @@ public class UIToggle : MonoBehaviour
 			}
 		}
 		isActive = state;
-		if (current == null)
-		{
-			current = this;
-			try { EventDelegate.Execute(onChange); }
-			finally { current = null; }
-		}
+		EventDelegate.Execute(onChange);
 	}
 }

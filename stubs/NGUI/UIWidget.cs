@@ -1,16 +1,14 @@
-// Stand-in for NGUI's widgets UIWidget, UILabel, UISprite and UITexture (NGUI not shipped): they hold what is shown, nothing is drawn.
+// Stand-in for NGUI's widgets UILabel, UISprite and UITexture (NGUI not shipped): they hold what is shown, nothing is drawn.
 using UnityEngine;
 
-public class UIWidget : MonoBehaviour { }
-
-public class UILabel : UIWidget
+public class UILabel : MonoBehaviour
 {
 	public string text = "";
 }
 
-public class UISprite : UIWidget { }
+public class UISprite : MonoBehaviour { }
 
-public class UITexture : UIWidget
+public class UITexture : MonoBehaviour
 {
-	public Texture mainTexture;
+	public Texture2D mainTexture;
 }

@@ -10,6 +10,6 @@ public class AdXTracking
 
 	public static void SendAdXEvent(string clientId, string eventName, string data, string currency)
 	{
-		Host.Print("AdX: event " + eventName + " client=" + clientId + (data == "" ? "" : " data=" + data) + (currency == "" ? "" : " currency=" + currency));
+		Host.Print("AdX: event " + eventName + " client=" + clientId);
 	}
 }

@@ -3,14 +3,10 @@ using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
 {
-	public string Url { get; private set; }
-	public bool Visible { get; private set; }
-
 	public void LoadURL(string url)
 	{
-		Url = url;
 		Host.Print("WebView: " + url);
 	}
 
-	public void SetVisibility(bool visible) { Visible = visible; }
+	public void SetVisibility(bool visible) { }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the game's asset server (not rebuilt): builds each bundle from placeholder files (a blank
 // 1x1 PNG, a short silent WAV, short scenarios in the Utage stand-in's text format), nested as
 // AssetBundleDecoder expects: outer zip -> one .bytes entry (the middle zip, "encrypted" = unchanged) ->
-// one .bytes entry (the final zip). A zip's archive comment names its main entry.
+// one .bytes entry (the final zip). A zip's first entry is its main asset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -70,7 +70,6 @@ namespace StandIn
 						entry.Write(file.bytes, 0, file.bytes.Length);
 					}
 				}
-				zip.Comment = files[0].name;
 			}
 			return stream.ToArray();
 		}

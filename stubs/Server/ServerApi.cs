@@ -8,8 +8,8 @@ using LitJson;
 namespace StandIn
 {
 	// Values as App.Data.ErrorCode and App.Data.ErrorHandleType (the server has no reference to the game).
-	public enum ApiErrorCode { None = 0, NetworkError = 1, InvalidRequest = 2, DataLocked = 3, AssetBundleLoadError = 4, SessionError = 5, NotEnoughTicket = 6, ServerError = 7 }
-	public enum ApiErrorType { Fatal = 0, Interruption = 1, Retryable = 2, QuitApplication = 3 }
+	public enum ApiErrorCode { None = 0, InvalidRequest = 2, DataLocked = 3, SessionError = 5, NotEnoughTicket = 6 }
+	public enum ApiErrorType { Fatal = 0, Interruption = 1 }
 
 	public class ApiException : Exception
 	{
@@ -127,7 +127,6 @@ namespace StandIn
 				}
 				p.opened_positions.Add(position);
 				p.have_flag = 1;
-				p.open_date = state.UnixNow;
 				if (p.opened_positions.Count == ServerState.PanelPositions) {
 					p.completed = 1;
 				}

@@ -15,7 +15,6 @@ namespace StandIn
 		public List<PanelRecord> Panels = new List<PanelRecord>();
 		public List<MessageRecord> Messages = new List<MessageRecord>();
 		public List<ShopItemRecord> ShopItems = new List<ShopItemRecord>();
-		public int StartTickets = 10;
 		public const int PanelPositions = 5; // DailyPanelListItemView: five masks, positions 1..5
 		// Tests move the server's clock (e.g. one day on) to reach the next day's login.
 		public TimeSpan TimeShift;
@@ -73,7 +72,7 @@ namespace StandIn
 			var user = new UserRecord {
 				session_id = Guid.NewGuid().ToString(),
 				login_id = "U" + (10000001 + Users.Count).ToString("D8"),
-				ticket = StartTickets, language = language, device_token = deviceToken,
+				ticket = 10, language = language, device_token = deviceToken,
 				Stills = Stills.Select(s => s.Copy()).ToList(),
 				Panels = Panels.Select(p => p.Copy()).ToList(),
 				Messages = Messages.Select(m => m.Copy()).ToList(),
@@ -155,7 +154,6 @@ namespace StandIn
 		public int completed;
 		public int have_flag; // 1 once any position is open
 		public List<int> opened_positions = new List<int>();
-		public long open_date; // unix seconds of the last open, 0 before any
 
 		public PanelRecord Copy()
 		{

@@ -1,6 +1,6 @@
 // Stand-in for the game's server (not rebuilt): a plain HttpListener on 127.0.0.1 serving the API
 // (/api/{route}, POST form-urlencoded or GET query), the asset bundles (/assets/{path}) and small web
-// pages (/pages/{name}). Requests are handled one at a time on a background thread under the state's lock.
+// pages (/assets/pages/{name}). Requests are handled one at a time on a background thread under the state's lock.
 using System;
 using System.Collections.Specialized;
 using System.IO;
@@ -43,19 +43,15 @@ namespace StandIn
 
 		public void Dispose()
 		{
-			if (listener != null) {
-				listener.Close();
-				listener = null;
-			}
+			listener?.Close();
 		}
 
 		void Serve()
 		{
-			var l = listener;
 			while (true) {
 				HttpListenerContext context;
 				try {
-					context = l.GetContext();
+					context = listener.GetContext();
 				} catch (Exception) {
 					return; // closed
 				}
@@ -89,7 +85,7 @@ namespace StandIn
 					body = Encoding.UTF8.GetBytes(ServerApi.Handle(State, path.Substring("/api/".Length), args));
 				}
 				type = "application/json; charset=utf-8";
-			} else if (path.StartsWith("/pages/") || path.StartsWith("/assets/pages/")) {
+			} else if (path.StartsWith("/assets/pages/")) {
 				string name = WebUtility.HtmlEncode(Path.GetFileNameWithoutExtension(path));
 				body = Encoding.UTF8.GetBytes("<html><head><title>" + name + "</title></head><body><h1>" + name
 					+ "</h1><p>Stand-in page of the game's server.</p></body></html>");

@@ -55,7 +55,7 @@ namespace UnityEngine
 	}
 
 	[Flags]
-	public enum RemoteNotificationType { None = 0, Badge = 1, Sound = 2, Alert = 4 }
+	public enum RemoteNotificationType { Badge = 1, Sound = 2, Alert = 4 }
 
 	// iOS push: the stand-in hands out a fixed device token a few frames after registering.
 	public static class NotificationServices

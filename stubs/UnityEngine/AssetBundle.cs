@@ -32,9 +32,9 @@ namespace UnityEngine
 	{
 		List<Object> assets = new List<Object>();
 
-		public Object mainAsset { get; private set; }
+		public Object mainAsset { get { return assets.FirstOrDefault(); } }
 
-		// A zip, one entry an asset; the main asset is the entry named by the archive comment, else the first.
+		// A zip, one entry an asset; the main asset is the first.
 		public static AssetBundle CreateFromMemoryImmediate(byte[] binary)
 		{
 			try
@@ -46,11 +46,8 @@ namespace UnityEngine
 					{
 						var ms = new MemoryStream();
 						using (var s = entry.Open()) s.CopyTo(ms);
-						var asset = AssetFactory.Create(entry.Name, ms.ToArray());
-						bundle.assets.Add(asset);
-						if (entry.FullName == zip.Comment) bundle.mainAsset = asset;
+						bundle.assets.Add(AssetFactory.Create(entry.Name, ms.ToArray()));
 					}
-					bundle.mainAsset ??= bundle.assets.FirstOrDefault();
 					return bundle;
 				}
 			}
@@ -59,7 +56,7 @@ namespace UnityEngine
 
 		public Object Load(string name) { return assets.FirstOrDefault(a => a.name == name); }
 		public Object[] LoadAll() { return assets.ToArray(); }
-		public void Unload(bool unloadAllLoadedObjects) { assets.Clear(); mainAsset = null; }
+		public void Unload(bool unloadAllLoadedObjects) { assets.Clear(); }
 	}
 
 	public static class Resources
@@ -67,17 +64,15 @@ namespace UnityEngine
 		internal static Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
 		// path without extension, under Host.ResourcesFolder; any extension matches.
-		public static Object Load(string path)
+		public static T Load<T>(string path) where T : Object
 		{
-			if (loaded.TryGetValue(path, out var asset)) return asset;
+			if (loaded.TryGetValue(path, out var asset)) return asset as T;
 			string full = Path.Combine(Host.ResourcesFolder, path);
 			string dir = Path.GetDirectoryName(full);
 			string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(full) + ".*").OrderBy(f => f).FirstOrDefault() : null;
 			if (file == null) return null;
-			return loaded[path] = AssetFactory.Create(file, File.ReadAllBytes(file));
+			return (loaded[path] = AssetFactory.Create(file, File.ReadAllBytes(file))) as T;
 		}
-
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 
 		// Scene objects of type T, inactive ones included.
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object

@@ -55,18 +55,18 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		public T[] GetComponentsInChildren<T>()
 		{
 			var found = new List<T>();
-			Collect(this, includeInactive, found);
+			Collect(this, found);
 			return found.ToArray();
 		}
 
-		static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
+		static void Collect<T>(GameObject go, List<T> found)
 		{
-			if (!includeInactive && !go.activeInHierarchy) return;
+			if (!go.activeInHierarchy) return;
 			found.AddRange(go.components.OfType<T>());
-			foreach (var child in go.transform.children) Collect(child.gameObject, includeInactive, found);
+			foreach (var child in go.transform.children) Collect(child.gameObject, found);
 		}
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -86,7 +86,6 @@ namespace UnityEngine
 		internal List<Transform> children = new List<Transform>();
 
 		public Vector3 localPosition { get; set; }
-		public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
 
 		public Vector3 position
 		{
@@ -94,24 +93,22 @@ namespace UnityEngine
 			set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
 		}
 
+		// Like Unity, setting it keeps the world position where it was.
 		public Transform parent
 		{
 			get { return parentTransform; }
-			set { SetParent(value); }
-		}
-
-		// Like Unity, the world position stays where it was.
-		public void SetParent(Transform p)
-		{
-			if (p == parentTransform) return;
-			Vector3 world = position;
-			bool was = gameObject.activeInHierarchy;
-			parentTransform?.children.Remove(this);
-			parentTransform = p;
-			p?.children.Add(this);
-			position = world;
-			if (p != null && p.gameObject.isPrefab) Host.MakePrefab(gameObject);
-			Host.ActiveChanged(gameObject, was);
+			set
+			{
+				if (value == parentTransform) return;
+				Vector3 world = position;
+				bool was = gameObject.activeInHierarchy;
+				parentTransform?.children.Remove(this);
+				parentTransform = value;
+				value?.children.Add(this);
+				position = world;
+				if (value != null && value.gameObject.isPrefab) Host.MakePrefab(gameObject);
+				Host.ActiveChanged(gameObject, was);
+			}
 		}
 
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
@@ -127,8 +124,7 @@ namespace UnityEngine
 	{
 		internal static Object Clone(Object original)
 		{
-			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-			if (source == null) return original.ShallowCopy();
+			var source = (GameObject)original;
 			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			Host.Build(() =>
 			{
@@ -145,7 +141,6 @@ namespace UnityEngine
 			map[src] = g;
 			map[src.transform] = g.transform;
 			g.transform.localPosition = src.transform.localPosition;
-			g.transform.localScale = src.transform.localScale;
 			if (parent != null) { g.transform.parentTransform = parent; parent.children.Add(g.transform); }
 			foreach (var c in src.components)
 			{

@@ -1,6 +1,5 @@
 // Stand-in for Unity's engine (not rebuilt): the player loop and the host's handle on it (scenes, frames, time, output).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -19,13 +18,13 @@ namespace UnityEngine
 		public static List<string> Output = new List<string>();
 		public static List<Exception> Errors = new List<Exception>();
 
-		internal class Timer { public MonoBehaviour owner; public string method; public float due; public int seq; }
+		internal class Timer { public MonoBehaviour owner; public string method; public float due; }
 
 		internal static List<GameObject> all = new List<GameObject>();
 		internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static List<Object> destroyQueue = new List<Object>();
 		internal static List<Timer> invokes = new List<Timer>();
-		internal static int timerSeq, frameCount;
+		internal static int frameCount;
 		internal static string pendingLevel;
 		static int building;
 		static List<MonoBehaviour> pending = new List<MonoBehaviour>();
@@ -86,10 +85,10 @@ namespace UnityEngine
 			EndOfFrame();
 		}
 
-		public static int RunUntilIdle(int maxFrames = 600)
+		public static void RunUntilIdle()
 		{
 			int frames = 0, quiet = 0, waits = 0;
-			while (frames < maxFrames && waits < 20000)
+			while (frames < 600 && waits < 20000)
 			{
 				bool waiting = WWW.inFlight > 0;
 				if (waiting) { Thread.Sleep(5); waits++; }
@@ -101,7 +100,6 @@ namespace UnityEngine
 				quiet = idle ? quiet + 1 : 0;
 				if (quiet >= 3) break;
 			}
-			return frames;
 		}
 
 		public static void Wait(float seconds)
@@ -192,10 +190,7 @@ namespace UnityEngine
 			object[] args = null;
 			if (ps.Length == 1)
 				args = new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
-			try
-			{
-				if (m.Invoke(target, args) is IEnumerator routine && target is MonoBehaviour mb) mb.StartCoroutine(routine);
-			}
+			try { m.Invoke(target, args); }
 			catch (TargetInvocationException e) { Fail(e.InnerException); }
 			catch (ArgumentException e) { Fail(e); }
 			return true;
@@ -213,38 +208,21 @@ namespace UnityEngine
 		internal static void Step(Coroutine c)
 		{
 			c.steppedFrame = frameCount;
-			c.waitingOn = null;
-			while (!c.done)
-			{
-				var top = c.stack.Peek();
-				bool more;
-				try { more = top.MoveNext(); }
-				catch (Exception e) { Fail(e); c.stack.Clear(); more = false; }
-				if (c.done) return;
-				if (!more)
-				{
-					if (c.stack.Count > 0) c.stack.Pop();
-					if (c.stack.Count == 0) { c.done = true; c.owner.coroutines.Remove(c); }
-					continue;
-				}
-				if (top.Current is IEnumerator nested) { c.stack.Push(nested); continue; }
-				c.waitingOn = top.Current;
-				return;
-			}
+			bool more;
+			try { more = c.routine.MoveNext(); }
+			catch (Exception e) { Fail(e); more = false; }
+			if (c.done) return;
+			if (more) c.waitingOn = c.routine.Current;
+			else { c.done = true; c.owner.coroutines.Remove(c); }
 		}
 
-		static bool Ready(Coroutine c)
-		{
-			if (c.waitingOn is WWW w) return w.isDone;
-			if (c.waitingOn is Coroutine k) return k.done;
-			return true;
-		}
+		static bool Ready(Coroutine c) { return !(c.waitingOn is WWW w) || w.isDone; }
 
 		static void FireInvokes(float upTo, bool moveTime)
 		{
 			while (true)
 			{
-				var t = invokes.Where(x => x.due <= upTo).OrderBy(x => x.due).ThenBy(x => x.seq).FirstOrDefault();
+				var t = invokes.Where(x => x.due <= upTo).OrderBy(x => x.due).FirstOrDefault();
 				if (t == null) return;
 				invokes.Remove(t);
 				if (moveTime && t.due > Time.time) Time.time = t.due;
@@ -293,7 +271,6 @@ namespace UnityEngine
 				c.gameObject.components.Remove(c);
 				c.destroyed = true;
 			}
-			else o.destroyed = true;
 		}
 	}
 }

@@ -1,5 +1,4 @@
 // Stand-in for Unity's engine (not rebuilt): Object, Component, Behaviour and MonoBehaviour with messages, coroutines and Invoke.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,16 +23,10 @@ namespace UnityEngine
 		public override int GetHashCode() { return base.GetHashCode(); }
 
 		public static Object Instantiate(Object original) { return Cloner.Clone(original); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
 
 		public static void Destroy(Object obj) { if (obj) Host.destroyQueue.Add(obj); }
-		public static void DestroyImmediate(Object obj) { Host.DestroyNow(obj); }
 
-		public static void DontDestroyOnLoad(Object obj)
-		{
-			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-			if (go != null) go.transform.root.gameObject.keepOnLoad = true;
-		}
+		public static void DontDestroyOnLoad(Object obj) { ((GameObject)obj).transform.root.gameObject.keepOnLoad = true; }
 
 		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 
@@ -52,7 +45,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			gameObject.SendMessage(methodName, value, options);
@@ -73,7 +66,7 @@ namespace UnityEngine
 	public class Coroutine
 	{
 		internal MonoBehaviour owner;
-		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal IEnumerator routine;
 		internal object waitingOn;
 		internal int steppedFrame;
 		internal bool done;
@@ -95,8 +88,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			var c = new Coroutine { owner = this };
-			c.stack.Push(routine);
+			var c = new Coroutine { owner = this, routine = routine };
 			coroutines.Add(c);
 			Host.Step(c);
 			return c;
@@ -108,9 +100,6 @@ namespace UnityEngine
 			coroutines.Clear();
 		}
 
-		public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Timer { owner = this, method = methodName, due = Time.time + time, seq = Host.timerSeq++ }); }
-		public void CancelInvoke() { Host.invokes.RemoveAll(t => t.owner == (object)this); }
-		public void CancelInvoke(string methodName) { Host.invokes.RemoveAll(t => t.owner == (object)this && t.method == methodName); }
-		public bool IsInvoking(string methodName) { return Host.invokes.Any(t => t.owner == (object)this && t.method == methodName); }
+		public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Timer { owner = this, method = methodName, due = Time.time + time }); }
 	}
 }

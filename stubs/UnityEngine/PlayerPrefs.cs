@@ -72,12 +72,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out var v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
-		public static int GetInt(string key, int defaultValue = 0)
-		{
-			return Values.TryGetValue(key, out var v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : defaultValue;
-		}
-		public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-
 		public static float GetFloat(string key, float defaultValue = 0)
 		{
 			return Values.TryGetValue(key, out var v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;

@@ -18,8 +18,6 @@ namespace UnityEngine
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 		public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
 		public static bool operator !=(Rect a, Rect b) { return !(a == b); }
-		public override bool Equals(object o) { return o is Rect r && r == this; }
-		public override int GetHashCode() { return (x, y, width, height).GetHashCode(); }
 	}
 
 	public static class Mathf
@@ -28,7 +26,7 @@ namespace UnityEngine
 	}
 
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum FontStyle { Normal }
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
@@ -50,13 +48,12 @@ namespace UnityEngine
 		public string text { get { return AssetFactory.Text(bytes); } }
 	}
 
-	public class Texture : Object { }
-	public class Texture2D : Texture { }
+	public class Texture2D : Object { }
 	public class AudioClip : Object { }
 
 	public class Material : Object
 	{
-		public Texture mainTexture { get; set; }
+		public Texture2D mainTexture { get; set; }
 	}
 
 	public class Font : Object
@@ -73,8 +70,7 @@ namespace UnityEngine
 	public class MeshRenderer : Renderer { }
 	public class SpriteRenderer : Renderer { }
 
-	public class Collider2D : Behaviour { }
-	public class BoxCollider2D : Collider2D { }
+	public class BoxCollider2D : Behaviour { }
 
 	public class AudioSource : Behaviour
 	{

@@ -34,7 +34,6 @@ namespace Utage
 		// True until a boot has settled, two frames after BootFromExportData.
 		public bool IsWaitBootLoading { get; private set; } = true;
 		public bool IsLoading { get { return IsWaitBootLoading; } }
-		public bool IsEndScenario { get; private set; }
 
 		// For the host: a page is shown and waits for the player's tap (Next).
 		public bool IsWaitPage { get; private set; }
@@ -62,10 +61,9 @@ namespace Utage
 			labels.Clear();
 			foreach (AdvScenarioDataExported scenario in scenarios)
 				Parse(scenario);
-			Stop();
+			EndScenario();
 			Page = new AdvPage();
 			BacklogManager.Backlogs.Clear();
-			IsEndScenario = false;
 			IsWaitBootLoading = true;
 			bootFrames = 2;
 		}
@@ -112,14 +110,8 @@ namespace Utage
 			}
 		}
 
-		public void EndScenario()
-		{
-			Stop();
-			IsEndScenario = true;
-		}
-
 		// Whatever runs or waits is dropped.
-		void Stop()
+		public void EndScenario()
 		{
 			runId++;
 			IsWaitPage = false;
@@ -159,8 +151,7 @@ namespace Utage
 
 		void Play(int index)
 		{
-			Stop();
-			IsEndScenario = false;
+			EndScenario();
 			pc = index;
 			Run(runId);
 		}
@@ -214,13 +205,12 @@ namespace Utage
 		void ShowPage(Line line)
 		{
 			Page.PageNo++;
-			Page.CharacterName = Expand(line.name);
-			Page.Text = Expand(line.arg);
-			BacklogManager.Backlogs.Add(new AdvBacklog { CharacterName = Page.CharacterName, Text = Page.Text });
+			var backlog = new AdvBacklog { CharacterName = Expand(line.name), Text = Expand(line.arg) };
+			BacklogManager.Backlogs.Add(backlog);
 			if (nameText != null)
-				nameText.text = Page.CharacterName;
+				nameText.text = backlog.CharacterName;
 			if (messageText != null)
-				messageText.text = Page.Text;
+				messageText.text = backlog.Text;
 			IsWaitPage = true;
 		}
 

@@ -20,7 +20,6 @@ namespace Utage
 
 	public class AdvParamSettingData
 	{
-		public string Key { get; internal set; }
 		public string Type { get; internal set; }
 		public object Parameter { get; internal set; }
 
@@ -60,11 +59,11 @@ namespace Utage
 				string[] cells = raw.Trim().Split(new[] { ',' }, 3);
 				if (cells.Length < 2 || cells[0] == "" || cells[0].StartsWith("//"))
 					continue;
-				var data = new AdvParamSettingData { Key = cells[0].Trim(), Type = cells[1].Trim() };
+				var data = new AdvParamSettingData { Type = cells[1].Trim() };
 				if (!data.TrySet(cells.Length > 2 ? cells[2] : ""))
 					Debug.LogError("Utage setting " + setting.name + ": bad line " + raw);
 				else
-					table[data.Key] = data;
+					table[cells[0].Trim()] = data;
 			}
 		}
 

@@ -58,8 +58,6 @@ namespace Utage
 	public class AdvPage
 	{
 		public int PageNo { get; internal set; }
-		public string CharacterName { get; internal set; } = "";
-		public string Text { get; internal set; } = "";
 	}
 
 	public class AdvBacklog

@@ -24,22 +24,13 @@ namespace Utage
 	/// </summary>
 	public class CameraManager : MonoBehaviour
 	{
-		static CameraManager instance;
-
-		public float defaultWidth = 640f;
 		public float defaultHeight = 1136f;
-		public float pixelsToUnits = 100f;
 
 		// Null when the scene has none.
-		public static CameraManager GetInstance()
-		{
-			if (instance == null)
-				instance = FindObjectOfType<CameraManager>();
-			return instance;
-		}
+		public static CameraManager GetInstance() { return FindObjectOfType<CameraManager>(); }
 
 		public float DefaultHeight { get { return defaultHeight; } }
-		public float CurrentHeight { get { return defaultWidth * Screen.height / Screen.width; } }
-		public float PixelsToUnits { get { return pixelsToUnits; } }
+		public float CurrentHeight { get { return 640f * Screen.height / Screen.width; } }
+		public float PixelsToUnits { get { return 100f; } }
 	}
 }

@@ -25,9 +25,6 @@ namespace App.Data
 			public Object[] allAssets;
 			public Object mainAsset;
 
-			/// <summary>
-			/// The first asset of type T, or null.
-			/// </summary>
 			public T GetAsset<T>() where T : Object
 			{
 				return allAssets.OfType<T>().FirstOrDefault();
@@ -53,12 +50,10 @@ namespace App.Data
 
 		IEnumerator CoLoad(string path, System.Action<Result> callback, GameObject owner)
 		{
-			bool owned = owner != null;
 			WWW www = new WWW(BaseConfig.AssetServer + path);
 			yield return www;
 
 			Result result = new Result();
-			result.allAssets = new Object[0];
 			if (!string.IsNullOrEmpty(www.error))
 			{
 				// The engine's WWW reports an HTTP error as "404 Not Found" and the like.
@@ -82,11 +77,10 @@ namespace App.Data
 				}
 			}
 
-			if (owned && owner == null)
+			if (owner != null)
 			{
-				yield break;
+				callback(result);
 			}
-			callback(result);
 		}
 	}
 }

@@ -28,7 +28,6 @@ namespace App.Data
 			{
 				ErrorCode = ErrorCode.AssetBundleLoadError;
 				ErrorHandleType = result.errorType;
-				Message = Localization.Get("failed_to_get_data");
 			}
 		}
 
@@ -37,7 +36,7 @@ namespace App.Data
 			Success = response.Success;
 			ErrorCode = response.ErrorCode;
 			ErrorHandleType = response.ErrorHandleType;
-			Message = response.ErrorMessage;
+			Message = response.error_message;
 		}
 
 		public AsyncResult(ErrorCode errorCode, ErrorHandleType errorHandleType, string message)

@@ -19,31 +19,30 @@ namespace App.Data
 		}
 
 		/// <summary>
-		/// Creates the user; the session id of the answer is kept in Session.
+		/// Creates the user. Like Login, it keeps the session id of the answer in Session.
 		/// </summary>
 		public void Register(Callback callback, Language language, string deviceToken, bool showLoading)
 		{
-			WWWForm form = CreateForm();
-			form.AddField("language", (int)language);
-			form.AddField("device_token", deviceToken);
-			Request("register", form, new LoginResult(), response => KeepSession(response, callback), false, showLoading);
+			StartSession("register", callback, language, deviceToken, showLoading);
 		}
 
 		public void Login(Callback callback, Language language, string deviceToken, bool showLoading)
 		{
+			StartSession("login", callback, language, deviceToken, showLoading);
+		}
+
+		void StartSession(string route, Callback callback, Language language, string deviceToken, bool showLoading)
+		{
 			WWWForm form = CreateForm();
 			form.AddField("language", (int)language);
 			form.AddField("device_token", deviceToken);
-			Request("login", form, new LoginResult(), response => KeepSession(response, callback), false, showLoading);
-		}
-
-		void KeepSession(APIResponse response, Callback callback)
-		{
-			if (response.Success)
-			{
-				Session.ID = ((LoginResult)response).session_id;
-			}
-			callback(response);
+			Request(route, form, new LoginResult(), response => {
+				if (response.Success)
+				{
+					Session.ID = ((LoginResult)response).session_id;
+				}
+				callback(response);
+			}, false, showLoading);
 		}
 
 		public void GetAppUpdateInfo(Callback callback, bool showLoading)

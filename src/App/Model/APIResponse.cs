@@ -42,14 +42,6 @@ namespace App.Model
 			}
 		}
 
-		public string ErrorMessage
-		{
-			get
-			{
-				return error_message;
-			}
-		}
-
 		/// <summary>
 		/// Null means the answer is never cached.
 		/// </summary>
@@ -110,30 +102,18 @@ namespace App.Model
 		{
 			if (!string.IsNullOrEmpty(www.error))
 			{
-				return CreateError<T>(ErrorCode.NetworkError, ErrorHandleType.Retryable, www.error);
+				T response = new T();
+				response.error_code = ErrorCode.NetworkError;
+				response.error_type = ErrorHandleType.Retryable;
+				response.error_message = www.error;
+				return response;
 			}
 			return Create<T>(www.text);
 		}
 
-		/// <summary>
-		/// A text that is not JSON becomes a fatal ServerError answer.
-		/// </summary>
 		public static APIResponse Create<T>(string jsonText) where T : APIResponse, new()
 		{
-			T response = null;
-			try
-			{
-				response = JsonSerializableModel.Deserialize<T>(jsonText);
-			}
-			catch (LitJson.JsonException e)
-			{
-				Debug.LogError("APIResponse: " + e.Message);
-			}
-			if (response == null)
-			{
-				return CreateError<T>(ErrorCode.ServerError, ErrorHandleType.Fatal, "Broken response.");
-			}
-			return response;
+			return JsonSerializableModel.Deserialize<T>(jsonText);
 		}
 
 		public static APIResponse CreateWithList<TList, TItem>(WWW www) where TList : APIResponse, new() where TItem : AppModel
@@ -160,31 +140,12 @@ namespace App.Model
 
 		public static APIResponse CreateFromCache<T>() where T : APIResponse, new()
 		{
-			string key = ((APIResponse)new T()).GetCacheKey();
-			if (key == null)
-			{
-				return null;
-			}
-			return APICache.GetFromJson<T>(key);
+			return APICache.GetFromJson<T>(((APIResponse)new T()).GetCacheKey());
 		}
 
 		public static APIResponse CreateFromCacheById<T>(string id) where T : APIResponse, new()
 		{
-			string key = ((APIResponse)new T()).GetCacheKey();
-			if (key == null)
-			{
-				return null;
-			}
-			return APICache.GetFromJsonWithId<T>(key, id);
-		}
-
-		static T CreateError<T>(ErrorCode errorCode, ErrorHandleType errorHandleType, string message) where T : APIResponse, new()
-		{
-			T response = new T();
-			response.error_code = errorCode;
-			response.error_type = errorHandleType;
-			response.error_message = message;
-			return response;
+			return APICache.GetFromJsonWithId<T>(((APIResponse)new T()).GetCacheKey(), id);
 		}
 
 		class ListHolder<TItem>

@@ -15,10 +15,5 @@ namespace App.Model
 		{
 			return APIResponse.Create<AppUpdateInfo>(www);
 		}
-
-		public override APIResponse CreateNew (string jsonText)
-		{
-			return APIResponse.Create<AppUpdateInfo>(jsonText);
-		}
 	}
 }

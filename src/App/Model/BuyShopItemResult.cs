@@ -17,10 +17,5 @@ namespace App.Model
 		{
 			return APIResponse.Create<BuyShopItemResult>(www);
 		}
-
-		public override APIResponse CreateNew (string jsonText)
-		{
-			return APIResponse.Create<BuyShopItemResult>(jsonText);
-		}
 	}
 }

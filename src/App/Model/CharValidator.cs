@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace App.Model
@@ -17,15 +18,9 @@ namespace App.Model
 			{
 				if (allowedChars == null)
 				{
-					allowedChars = new HashSet<char>();
-					TextAsset asset = Resources.Load<TextAsset>("chars");
-					foreach (char c in asset.text)
-					{
-						if (c != '\r' && c != '\n')
-						{
-							allowedChars.Add(c);
-						}
-					}
+					allowedChars = new HashSet<char>(Resources.Load<TextAsset>("chars").text);
+					allowedChars.Remove('\r');
+					allowedChars.Remove('\n');
 				}
 				return allowedChars;
 			}
@@ -36,14 +31,7 @@ namespace App.Model
 		/// </summary>
 		public bool Contains(string text)
 		{
-			foreach (char c in text)
-			{
-				if (!AllowedChars.Contains(c))
-				{
-					return false;
-				}
-			}
-			return true;
+			return AllowedChars.IsSupersetOf(text);
 		}
 
 		/// <summary>
@@ -52,14 +40,7 @@ namespace App.Model
 		/// </summary>
 		public bool ContainHankaku(string text)
 		{
-			foreach (char c in text)
-			{
-				if ((c >= 0x20 && c <= 0x7e) || (c >= 0xff61 && c <= 0xff9f))
-				{
-					return true;
-				}
-			}
-			return false;
+			return text.Any(c => (c >= 0x20 && c <= 0x7e) || (c >= 0xff61 && c <= 0xff9f));
 		}
 	}
 }

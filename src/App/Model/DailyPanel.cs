@@ -34,27 +34,16 @@ namespace App.Model
 		{
 			get
 			{
-				return opened_positions ?? new int[0];
+				return opened_positions;
 			}
 		}
 
 		/// <summary>
-		/// The day's free open: a random closed position is opened without spending tickets. With no
-		/// closed position left the callback gets a DataLocked answer, as the server gives for an
-		/// open position.
+		/// The day's free open: a random closed position is opened without spending tickets.
 		/// </summary>
 		public void OpenPanelRandomlyAsync(Action<OpenDailyPanelResult> callback, bool showLoading)
 		{
-			IList<int> opened = OpenedPositions;
-			List<int> closed = Enumerable.Range(1, PositionCount).Where(p => !opened.Contains(p)).ToList();
-			if (closed.Count == 0)
-			{
-				var locked = new OpenDailyPanelResult();
-				locked.error_code = ErrorCode.DataLocked;
-				locked.error_type = ErrorHandleType.Interruption;
-				callback(locked);
-				return;
-			}
+			List<int> closed = Enumerable.Range(1, PositionCount).Where(p => !opened_positions.Contains(p)).ToList();
 			int position = closed[random.Next(closed.Count)];
 			RenvavoAPI.Instance.OpenDailyPanel(response => callback((OpenDailyPanelResult)response), pannel_id, position, false, showLoading);
 		}

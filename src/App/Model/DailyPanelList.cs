@@ -35,9 +35,6 @@ namespace App.Model
 			}
 		}
 
-		/// <summary>
-		/// Null when no panel has that id.
-		/// </summary>
 		public DailyPanel Get(int pannel_id)
 		{
 			if (dailyPanels == null)

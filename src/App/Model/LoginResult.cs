@@ -9,7 +9,6 @@ namespace App.Model
 		}
 
 		public string session_id;
-		public string login_id;
 		/// <summary>
 		/// Not empty only on the first login of a day (and on registration).
 		/// </summary>
@@ -19,11 +18,6 @@ namespace App.Model
 		public override APIResponse CreateNew (WWW www)
 		{
 			return APIResponse.Create<LoginResult>(www);
-		}
-
-		public override APIResponse CreateNew (string jsonText)
-		{
-			return APIResponse.Create<LoginResult>(jsonText);
 		}
 	}
 }

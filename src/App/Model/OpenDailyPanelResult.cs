@@ -18,10 +18,5 @@ namespace App.Model
 		{
 			return APIResponse.Create<OpenDailyPanelResult>(www);
 		}
-
-		public override APIResponse CreateNew (string jsonText)
-		{
-			return APIResponse.Create<OpenDailyPanelResult>(jsonText);
-		}
 	}
 }

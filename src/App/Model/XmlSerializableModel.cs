@@ -40,10 +40,7 @@ namespace App.Model
 				Debug.LogError("XmlSerializableModel::Deserialize: " + e.Message);
 				return null;
 			}
-			if (model != null)
-			{
-				model.OnDeserialized();
-			}
+			model.OnDeserialized();
 			return model;
 		}
 

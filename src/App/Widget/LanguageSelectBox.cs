@@ -6,8 +6,7 @@ using App.Model;
 namespace App.Widget
 {
 	/// <summary>
-	/// Asks for the game's language on the first start. Without the box in the scene, Show does
-	/// nothing and the callback is never called.
+	/// Asks for the game's language on the first start.
 	/// </summary>
 	public class LanguageSelectBox : SingletonWidget<LanguageSelectBox>
 	{
@@ -26,8 +25,6 @@ namespace App.Widget
 
 		public static void Show(Action<Language> callback_)
 		{
-			if(Instance == null)
-				return;
 			Instance.callback = callback_;
 			Instance.gameObject.SetActive(true);
 		}
@@ -45,11 +42,8 @@ namespace App.Widget
 		// Hidden before the callback runs, which may load another scene.
 		void Select(Language language)
 		{
-			var callback_ = callback;
-			callback = null;
 			gameObject.SetActive(false);
-			if(callback_ != null)
-				callback_(language);
+			callback(language);
 		}
 	}
 }

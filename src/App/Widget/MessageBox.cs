@@ -30,24 +30,16 @@ namespace App.Widget
 		[SerializeField]
 		UIButton closeButton;
 
-		const string TitleSceneName = "Title";
-
 		Action<Selection> callback;
 		// Set only while an error is shown: what follows its OK.
 		ErrorHandleType? errorHandleType;
 
 		void Awake()
 		{
-			Wire(yesButton, OnYes);
-			Wire(noButton, OnNo);
-			Wire(okButton, OnOk);
-			Wire(closeButton, OnClose);
-		}
-
-		static void Wire(UIButton button, EventDelegate.Callback handler)
-		{
-			if(button != null)
-				button.onClick.Add(new EventDelegate(handler));
+			yesButton.onClick.Add(new EventDelegate(OnYes));
+			noButton.onClick.Add(new EventDelegate(OnNo));
+			okButton.onClick.Add(new EventDelegate(OnOk));
+			closeButton.onClick.Add(new EventDelegate(OnClose));
 		}
 
 		//――― 表示 ―――
@@ -124,19 +116,13 @@ namespace App.Widget
 		void Open(string message, Action<Selection> callback_, bool yesNo, bool withClose, ErrorHandleType? errorHandleType_)
 		{
 			label.text = message;
-			SetShown(yesButton, yesNo);
-			SetShown(noButton, yesNo);
-			SetShown(okButton, !yesNo);
-			SetShown(closeButton, withClose);
+			yesButton.gameObject.SetActive(yesNo);
+			noButton.gameObject.SetActive(yesNo);
+			okButton.gameObject.SetActive(!yesNo);
+			closeButton.gameObject.SetActive(withClose);
 			callback = callback_;
 			errorHandleType = errorHandleType_;
 			gameObject.SetActive(true);
-		}
-
-		static void SetShown(UIButton button, bool shown)
-		{
-			if(button != null)
-				button.gameObject.SetActive(shown);
 		}
 
 		//――― ボタン ―――
@@ -160,12 +146,12 @@ namespace App.Widget
 		{
 			if(errorHandleType == ErrorHandleType.Fatal)
 			{
-				Hide();
-				Application.LoadLevel(TitleSceneName);
+				gameObject.SetActive(false);
+				Application.LoadLevel(AppConfig.TitleSceneName);
 			}
 			else if(errorHandleType == ErrorHandleType.QuitApplication)
 			{
-				Hide();
+				gameObject.SetActive(false);
 				Application.Quit();
 			}
 			else
@@ -176,17 +162,9 @@ namespace App.Widget
 
 		void Choose(Selection selection)
 		{
-			var callback_ = callback;
-			Hide();
-			if(callback_ != null)
-				callback_(selection);
-		}
-
-		void Hide()
-		{
-			callback = null;
-			errorHandleType = null;
 			gameObject.SetActive(false);
+			if(callback != null)
+				callback(selection);
 		}
 	}
 }

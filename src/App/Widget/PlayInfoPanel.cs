@@ -6,7 +6,7 @@ namespace App.Widget
 {
 	/// <summary>
 	/// Where the played scene stands: chapter, scene and the chapter's scene count, and for the
-	/// last chapter the ending being played. A panel leaves out any label it has no use for.
+	/// last chapter the ending being played.
 	/// </summary>
 	public class PlayInfoPanel : MonoBehaviour
 	{
@@ -18,10 +18,10 @@ namespace App.Widget
 		public void Show(SceneState scene)
 		{
 			ChapterState chapter = scene.Chapter;
-			SetText(chapterLabel, chapter.Id.ToString());
-			SetText(sceneLabel, scene.Id.ToString());
-			SetText(totalScenesLabel, chapter.TotalScenesCount.ToString());
-			SetText(endingLabel, EndingText(scene));
+			chapterLabel.text = chapter.Id.ToString();
+			sceneLabel.text = scene.Id.ToString();
+			totalScenesLabel.text = chapter.TotalScenesCount.ToString();
+			endingLabel.text = EndingText(scene);
 			gameObject.SetActive(true);
 		}
 
@@ -39,12 +39,6 @@ namespace App.Widget
 			if(!chapter.IsLastChapter || scene.Story.IsSpecial)
 				return string.Empty;
 			return Localization.Get(scene.Story.IsHappyEnd ? "label_happy_end" : "label_normal_end");
-		}
-
-		static void SetText(UILabel label, string text)
-		{
-			if(label != null)
-				label.text = text;
 		}
 	}
 }

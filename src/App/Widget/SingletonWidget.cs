@@ -19,9 +19,8 @@ namespace App.Widget
 				// A destroyed widget (left with its scene) compares equal to null and is looked up again.
 				if(instance == null)
 				{
-					var found = Resources.FindObjectsOfTypeAll<T>();
-					// A subclass widget (LargeMessageBox under MessageBox) is only taken when no exact match exists.
-					instance = found.FirstOrDefault(w => w.GetType() == typeof(T)) ?? found.FirstOrDefault();
+					// Exact type only: MessageBox.Instance is not the LargeMessageBox beside it.
+					instance = Resources.FindObjectsOfTypeAll<T>().FirstOrDefault(w => w.GetType() == typeof(T));
 				}
 				return instance;
 			}

@@ -36,10 +36,8 @@ namespace App.Widget
 				eventHandler = eventHandler_;
 
 			titleLabel.text = story.StoryInfo.story_name;
-			if(descriptionLabel != null)
-				descriptionLabel.text = story.StoryInfo.description;
-			if(newMark != null)
-				newMark.SetActive(isNew);
+			descriptionLabel.text = story.StoryInfo.description;
+			newMark.SetActive(isNew);
 		}
 
 		void OnPlay()

@@ -11,19 +11,11 @@ namespace App.Data.Purchase
 	/// </summary>
 	public class RenvavoInAppPurchase : MonoBehaviour
 	{
-		static RenvavoInAppPurchase instance;
-
 		public static RenvavoInAppPurchase Instance
 		{
 			get
 			{
-				if(instance == null)
-				{
-					var obj = new GameObject("RenvavoInAppPurchase");
-					DontDestroyOnLoad(obj);
-					instance = obj.AddComponent<RenvavoInAppPurchase>();
-				}
-				return instance;
+				return SingletonHelper<RenvavoInAppPurchase>.GetInstance(true, true);
 			}
 		}
 
@@ -56,8 +48,8 @@ namespace App.Data.Purchase
 		}
 
 		/// <summary>
-		/// The callback gets the server's BuyShopItemResult, or null when the store refused the
-		/// payment (the result's Message then holds the store's reason) or the server failed.
+		/// On success the callback gets the server's BuyShopItemResult. When the store refused the
+		/// payment, the result's Message holds the store's reason.
 		/// </summary>
 		public void Buy(ShopItem item, Action<AsyncResult, BuyShopItemResult> callback)
 		{
@@ -67,15 +59,13 @@ namespace App.Data.Purchase
 
 		void OnPurchased(ProductPurchaseResponse response)
 		{
-			var callback = buyCallback;
-			buyCallback = null;
 			if(response.success)
 			{
-				SendReceipt(response.productId, response.receipt, callback);
+				SendReceipt(response.productId, response.receipt, buyCallback);
 			}
 			else
 			{
-				Finish(new AsyncResult(ErrorCode.InvalidRequest, ErrorHandleType.Interruption, response.error), null, callback);
+				Finish(new AsyncResult(ErrorCode.InvalidRequest, ErrorHandleType.Interruption, response.error), null, buyCallback);
 			}
 		}
 
@@ -95,7 +85,7 @@ namespace App.Data.Purchase
 		void Finish(AsyncResult result, BuyShopItemResult bought, Action<AsyncResult, BuyShopItemResult> callback)
 		{
 			if(callback != null)
-				callback(result, result.Success ? bought : null);
+				callback(result, bought);
 			if(buyItemCompletedCallback != null)
 				buyItemCompletedCallback(result);
 		}
