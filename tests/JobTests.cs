@@ -92,6 +92,22 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
+	public void Title_OutdatedVersionAsksForUpdateUntilDone()
+	{
+		Host.SetGenuineForTests(true);
+		Start("Title");
+		player.Server.State.LatestAppVersion = "1.1.0";
+		Do("look");
+		player.Dispose();
+		Host.SetGenuineForTests(true);
+		player = new Player(save, "Title");
+		Assert.Contains("新しいバージョンがあります。", player.Look());
+		var screen = Do("click OK");
+		Assert.Contains("out: OpenURL: " + player.Server.State.StoreUrl, screen);
+		Assert.Contains("新しいバージョンがあります。", screen);
+	}
+
+	[Fact]
 	public void Adv_FirstRunRegistersAndGoesOn()
 	{
 		Start("Adv");

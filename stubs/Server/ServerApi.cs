@@ -53,8 +53,9 @@ namespace StandIn
 				return;
 			}
 			if (route == "app_update_info") {
-				a["update_flag"] = 0;
-				a["url_scheme"] = "";
+				bool outdated = args["app_version"] != state.LatestAppVersion;
+				a["update_flag"] = outdated ? 1 : 0;
+				a["url_scheme"] = outdated ? state.StoreUrl : "";
 				return;
 			}
 			UserRecord user;

@@ -18,12 +18,17 @@ namespace StandIn
 		public const int PanelPositions = 5; // DailyPanelListItemView: five masks, positions 1..5
 		// Tests move the server's clock (e.g. one day on) to reach the next day's login.
 		public TimeSpan TimeShift;
+		// The update check asks for the store when the game's version is not the latest.
+		public string LatestAppVersion;
+		public string StoreUrl;
 
 		public DateTime Now { get { return DateTime.Now + TimeShift; } }
 		public long UnixNow { get { return new DateTimeOffset(Now).ToUnixTimeSeconds(); } }
 
 		public ServerState()
 		{
+			LatestAppVersion = "1.0.0";
+			StoreUrl = "https://store.example.com/app";
 			long published = 1700000000;
 			string[] names = { "Spring Promise", "Summer Rain", "Winter Lights" };
 			for (int id = 1; id <= 3; id++) {
