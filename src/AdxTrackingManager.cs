@@ -13,12 +13,16 @@ public class AdxTrackingManager : MonoBehaviour {
         DontDestroyOnLoad(gameObject);
     }
 
+    private bool paused;
+
     private void OnApplicationPause(bool pause) {
-        // Each return from the background is counted as another launch.
-        if (!pause) {
+        // Each return from the background is counted as another launch. The call that the engine
+        // makes after Awake at start is not one.
+        if (!pause && paused) {
             Debug.Log("########################## OnApplicationPause");
             AdXTracking.SendAdXEvent(AppConfig.AdXClientId, "Launch", string.Empty, string.Empty);
         }
+        paused = pause;
     }
 
 }

@@ -3,7 +3,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.Loader;
 using UnityEngine;
+using App.Data;
 using App.Model;
 using StandIn;
 using Xunit;
@@ -155,6 +157,17 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
+	public void Summary_StillGetSceneWhoseStillIsGoneAsksAsUsual()
+	{
+		Playing();
+		Do("click Menu", "click Exit", "click Leave", "click Story", "click Top");
+		// Story 2 was left at a still that the server no longer lists; story 1's scene has its still.
+		AppPrefs.SetGameState(AppPrefs.GetGameState().Replace("</StoryLog>",
+			"<StoryState><Id>2</Id><Chapters><ChapterState><Id>1</Id><Scenes><SceneState><Id>1</Id><Status>StillGet</Status></SceneState></Scenes></ChapterState></Chapters></StoryState></StoryLog>"));
+		Assert.Contains("読んでいる途中のストーリーがあります", Do("click Story", "click Play#2"));
+	}
+
+	[Fact]
 	public void Adv_StoryPlaysWithMenuHiddenNameAndGuiAndChoice()
 	{
 		Playing();
@@ -259,5 +272,17 @@ public class JobTests : IDisposable
 		Assert.Equal(2, User.LoginDayCount);
 		Assert.Contains("[Continue]", Do("click Next", "click Story"));
 		Assert.Equal(9, User.ticket);
+	}
+
+	[Fact]
+	public void SecondStart_UnreadableSaveStartsAnew()
+	{
+		Top();
+		AppPrefs.SetSession("unreadable");
+		AppPrefs.SetGameState("unreadable");
+		// A second start loads the game anew, and with it the saved session.
+		var game = new AssemblyLoadContext("second start", true).LoadFromAssemblyPath(typeof(Session).Assembly.Location);
+		Assert.False((bool)game.GetType("App.Model.Session").GetProperty("Exists").GetValue(null));
+		Assert.Contains("第1章 シーン1/3", Do("click Story", "click Play#3"));
 	}
 }

@@ -213,18 +213,21 @@ namespace App.Controller
 
         /// <summary>
         /// Runs every frame. The loading overlay follows the engine's loading state but stays
-        /// closed while the engine's message box is active. Name and GUI visibility are
-        /// re-evaluated only when the page number changes.
+        /// closed while the engine's message box is active; an overlay shown before the engine
+        /// loads is left to StartEngine. Name and GUI visibility are re-evaluated only when the
+        /// page number changes.
         /// </summary>
         void LateUpdate()
         {
             if (Engine.IsLoading && !utageMessageBox.activeSelf)
             {
                 Loading.Show();
+                engineLoadingShown = true;
             }
-            else
+            else if (engineLoadingShown)
             {
                 Loading.Close();
+                engineLoadingShown = false;
             }
 
             int pageNum = Engine.Page.PageNo;
@@ -245,6 +248,7 @@ namespace App.Controller
         }
 
         int beforePageNumber;
+        bool engineLoadingShown;
 
         void EnableGui(bool enabled)
         {

@@ -91,7 +91,7 @@ namespace App.Controller
 
             if (selectedScene.Status == SceneState.PlayStatus.StillGet)
             {
-                if (gameState.CurrentScene.StillInfo == null)
+                if (selectedScene.StillInfo == null)
                 {
                     Debug.LogWarning("Still Info is null.");
                 }

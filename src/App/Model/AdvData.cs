@@ -110,9 +110,8 @@ namespace App.Model
 
         IEnumerator CoLoadFromServer(StoryState story, System.Action<AsyncResult> callback)
         {
-            // When a load is already running, this waits a single frame and then continues
-            // regardless.
-            if (isLoading)
+            // When a load is already running, this waits until it has finished.
+            while (isLoading)
             {
                 yield return 0;
             }
@@ -158,7 +157,7 @@ namespace App.Model
 
         IEnumerator CoLoadFromAssetStreaming(StoryState story, System.Action<AsyncResult> callback)
         {
-            if (isLoading)
+            while (isLoading)
             {
                 yield return 0;
             }

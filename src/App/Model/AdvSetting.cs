@@ -21,7 +21,7 @@ namespace App.Model
             }
             else
             {
-                setting = XmlSerializableModel.Deserialize<AdvSettingInternal>(xmlStr);
+                setting = XmlSerializableModel.Deserialize<AdvSettingInternal>(xmlStr) ?? new AdvSettingInternal();
             }
         }
 

@@ -164,10 +164,9 @@ namespace App.Model
             if (string.IsNullOrEmpty(xml)) {
                 state = new GameState();
             } else {
-                state = XmlSerializableModel.Deserialize<GameState>(xml);
+                // Unreadable saved XML starts a new state, as an empty one does.
+                state = XmlSerializableModel.Deserialize<GameState>(xml) ?? new GameState();
             }
-            // Deserialize may yield null. In that case Initialize is skipped and null is returned
-            // to the caller.
             if (state != null) {
                 state.Initialize(storyInfoList, stillInfoList);
             }
@@ -318,9 +317,9 @@ namespace App.Model
                 if (StoryInfoList.Empty) {
                     return null;
                 }
-                // The new story is created without becoming current until the next line, and
-                // CreateStory has already saved it.
-                var story = CreateStory(StoryInfoList.Get(1), StillInfoList.Get(1));
+                // Story 1 is taken from the log, or created and saved, without becoming current
+                // until the next line.
+                var story = GetStoryCreateIfMissing(1);
                 this.CurrentStoryId = story.Id;
             }
 

@@ -41,8 +41,8 @@ namespace App.Model
             if (string.IsNullOrEmpty(xml)) {
                 session = new SessionInternal();
             } else {
-                // Deserialize may yield null, and the accessors here do not check for it.
-                session = XmlSerializableModel.Deserialize<SessionInternal>(xml);
+                // Unreadable saved XML starts a new session, as an empty one does.
+                session = XmlSerializableModel.Deserialize<SessionInternal>(xml) ?? new SessionInternal();
             }
         }
 

@@ -9,6 +9,7 @@ namespace App.Widget
 
 		void OnEnable()
 		{
+			tweens.Clear();
 			tweens.AddRange(gameObject.GetComponentsInChildren<UITweener>());
 		}
 
