@@ -161,7 +161,7 @@ public class JobTests : IDisposable
 	{
 		Playing();
 		Do("click Menu", "click Exit", "click Leave", "click Story", "click Top");
-		// Story 2 was left at a still that the server no longer lists; story 1's scene has its still.
+		// Story 2 was left at a still that the server's list does not hold; story 1's scene has its still.
 		AppPrefs.SetGameState(AppPrefs.GetGameState().Replace("</StoryLog>",
 			"<StoryState><Id>2</Id><Chapters><ChapterState><Id>1</Id><Scenes><SceneState><Id>1</Id><Status>StillGet</Status></SceneState></Scenes></ChapterState></Chapters></StoryState></StoryLog>"));
 		Assert.Contains("読んでいる途中のストーリーがあります", Do("click Story", "click Play#2"));
