@@ -21,10 +21,10 @@ public class PlayerDataTests : EngineTest
 	[Fact]
 	public void DailyPanelDayNeverMovesBack()
 	{
-		Session.LastLoginDate = 120;
+		Session.LastLoginDayCount = 120;
 		Assert.False(Session.CheckDailyPanelOpenable(119));
 		Session.SetDailyPanelOpened();
-		Assert.Equal(120, Session.LastLoginDate);
+		Assert.Equal(120, Session.LastLoginDayCount);
 	}
 
 	[Theory]

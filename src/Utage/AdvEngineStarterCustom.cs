@@ -26,7 +26,7 @@ namespace Utage
         
         [SerializeField]
         private AdvScenarioPlayer player;
-        public AdvScenarioPlayer ScenariioPlayer
+        public AdvScenarioPlayer ScenarioPlayer
         {
             get
             {
@@ -138,7 +138,7 @@ namespace Utage
             }
 
             // シナリオの読み込み終わるまで待つ
-            while (ScenariioPlayer.IsWaitLoading)
+            while (ScenarioPlayer.IsWaitLoading)
             {
                 yield return 0;
             }

@@ -146,7 +146,7 @@ namespace App.Model
             }
         }
 
-        public static int LastLoginDate {
+        public static int LastLoginDayCount {
             get {
                 return session.lastLoginDayCount;
             }
@@ -171,8 +171,8 @@ namespace App.Model
         {
             // Never moves the saved day backwards. For example, saved 120 and current 119 is left
             // as 120.
-            if (session.currentLoginDayCount > LastLoginDate) {
-                LastLoginDate = session.currentLoginDayCount;
+            if (session.currentLoginDayCount > LastLoginDayCount) {
+                LastLoginDayCount = session.currentLoginDayCount;
             }
         }
 
