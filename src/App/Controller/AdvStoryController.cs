@@ -365,8 +365,7 @@ namespace App.Controller
 
             if (gameState.SetSceneCleared(score, false))
             {
-                string resultString = GetLastChoiceResult();
-                gameState.LastChoiceResultString = resultString;
+                gameState.LastChoiceResultString = GetLastChoiceResult();
                 gameState.LastGotScore = score;
                 gameState.Save();
             }

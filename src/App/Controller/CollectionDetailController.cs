@@ -198,8 +198,8 @@ namespace App.Controller
         private IEnumerator CoOpenPanels()
         {
             yield return null;
-            IList<int> openedIndices = dailyPanel.OpenedPositions;
-            foreach (int position in openedIndices)
+            IList<int> openedPositions = dailyPanel.OpenedPositions;
+            foreach (int position in openedPositions)
             {
                 int index = position - 1;
                 if (index >= maskPanels.Length)

@@ -65,11 +65,10 @@ namespace App.Controller
             EndingRollDataTransfer edt = EndingRollDataTransfer.Instance;
             int score = edt.score;
             // Result data is stored and saved only when SetSceneCleared reports true.
-            bool isScenePlayStart = gameState.SetSceneCleared(score, false);
-            if (isScenePlayStart)
+            bool sceneCleared = gameState.SetSceneCleared(score, false);
+            if (sceneCleared)
             {
-                string lastChoiceResultString = edt.lastChoiceResultString;
-                gameState.LastChoiceResultString = lastChoiceResultString;
+                gameState.LastChoiceResultString = edt.lastChoiceResultString;
                 gameState.LastGotScore = score;
                 gameState.Save();
             }

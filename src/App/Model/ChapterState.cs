@@ -192,10 +192,10 @@ namespace App.Model
 				return null;
 			}
 
-			SceneState tv = new SceneState(sceneId, this);
-			Scenes.Add(tv);
+			SceneState scene = new SceneState(sceneId, this);
+			Scenes.Add(scene);
 
-			return tv;
+			return scene;
 		}
 
 		/// あるSceneのIdが一致するSceneオブジェクトを返す

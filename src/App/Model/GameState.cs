@@ -96,12 +96,12 @@ namespace App.Model
         [XmlIgnore]
         public StoryState CurrentStory {
             get {
-                IEnumerable<StoryState> n = this.StoryLog.Where(s => s.Id == this.CurrentStoryId);
+                IEnumerable<StoryState> stories = this.StoryLog.Where(s => s.Id == this.CurrentStoryId);
         
-                if (n.Count() == 0) {
+                if (stories.Count() == 0) {
                     return null;
                 } else {
-                    return n.First();
+                    return stories.First();
                 }
             }
         }
@@ -193,12 +193,12 @@ namespace App.Model
 		// 使う場合は注意すること。
 		public StoryState GetStory(int storyId)
         {
-            IEnumerable<StoryState> n = this.StoryLog.Where(s => s.Id == storyId);
+            IEnumerable<StoryState> stories = this.StoryLog.Where(s => s.Id == storyId);
     
-            if (n.Count() == 0) {
+            if (stories.Count() == 0) {
                 return null;
             } else {
-                return n.First();
+                return stories.First();
             }
         }
 

@@ -49,12 +49,12 @@ namespace App.Model
 		public List<StoryInfo> Except(StoryInfoList target)
 		{
 			// With no usable target, every story in this list is returned.
-			List<StoryInfo> tv = new List<StoryInfo>();
+			List<StoryInfo> result = new List<StoryInfo>();
 			if(target == null || target.storyInfos == null || target.storyInfos.Length == 0)
 			{
 				// AddRange throws if this list's storyInfos is null.
-				tv.AddRange(this.storyInfos);
-				return tv;
+				result.AddRange(this.storyInfos);
+				return result;
 			}
 
 			foreach(StoryInfo story in storyInfos)
@@ -63,11 +63,11 @@ namespace App.Model
 				int count = (from n in target.storyInfos where (n.story_id == story.story_id) select n).Count();
 				if(count == 0)
 				{
-					tv.Add(story);
+					result.Add(story);
 				}
 			}
 
-			return tv;
+			return result;
 		}
 
 		/// 指定したIDのストーリーを返す。一致するIDが無かった場合はnull。

@@ -137,10 +137,10 @@ namespace App.Model {
 		/// unplayed.
 		/// </summary>
 		public bool PreEndingCleared { get {
-			var preChapters = this.Chapters.Where(n => n.Cleared);
+			var clearedChapters = this.Chapters.Where(n => n.Cleared);
 			int preChapterCount = this.StoryInfo.total_chapter - 1; 
 			
-			if(preChapters.Count() >= preChapterCount)
+			if(clearedChapters.Count() >= preChapterCount)
 				return true;
 			return false;
 		}}
@@ -162,8 +162,8 @@ namespace App.Model {
 		public bool AllChaptersCleared { get {
 			int totalChapterCount = this.TotalChapterWithEpilogue;
 
-			var clearedChapterCount = this.Chapters.Where(n => n.Cleared);
-			if(clearedChapterCount.Count() == totalChapterCount)
+			var clearedChapters = this.Chapters.Where(n => n.Cleared);
+			if(clearedChapters.Count() == totalChapterCount)
 				return true;
 			return false;
 		}}
@@ -261,10 +261,10 @@ namespace App.Model {
 			if(this.AllChaptersCleared) 
 				this.ResetChapters();
 
-			var preChapters = this.Chapters.Where(n => n.Cleared == false).OrderBy(n => n.Id);
-			if(preChapters.Count() == 0)
+			var unclearedChapters = this.Chapters.Where(n => n.Cleared == false).OrderBy(n => n.Id);
+			if(unclearedChapters.Count() == 0)
 				return this.CreateChapter(this.NextChapterId);
-			return preChapters.First();
+			return unclearedChapters.First();
 		}
 
 		public SceneState GetPlayableSceneCreateIfMissing() {
