@@ -218,7 +218,7 @@ namespace App.Controller
 		public void OnGoToTop()
 		{
 			SceneDataTransfer<ClearDataTransfer>.Instance.cleared = true;
-			SceneDataTransfer<ClearDataTransfer>.Instance.TransferScene("Top");
+			SceneDataTransfer<ClearDataTransfer>.Instance.TransferScene(AppConfig.TopSceneName);
 		}
 
 		public void OnFinishSliderTween()

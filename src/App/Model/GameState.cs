@@ -686,7 +686,7 @@ public class SceneState : AppModel
 
     public static string StartScenarioLabel {
         get {
-            return string.Format(ScenarioLabelFormat, 1, 1, string.Empty);
+            return string.Format(ScenarioLabelFormat, ChapterState.FirstId, FirstId, string.Empty);
         }
     }
 
@@ -793,7 +793,7 @@ public class SceneState : AppModel
 
     private bool IsFirstSceneInStory {
         get {
-            return (Chapter.Id == FirstId && Id == FirstId);
+            return (Chapter.Id == ChapterState.FirstId && Id == FirstId);
         }
     }
 

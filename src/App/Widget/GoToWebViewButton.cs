@@ -19,7 +19,7 @@ namespace App.Widget
 			wv.title = Localization.Get(title);
 			wv.openBrowserOnPageLoading = openBrowserOnPageLoading;
 			// Fields must be set before TransferScene so the WebView scene can read them.
-			wv.TransferScene ("WebView");
+			wv.TransferScene (AppConfig.WebViewSceneName);
 		}
 	}
 }
