@@ -50,7 +50,7 @@ public class XMLNode : Hashtable
 			//ValueがXMLNodeListの場合には、その値をtempに保存し、次のループでXMLNodeとしてキャストしなおし。
 			if ( o is ArrayList )
 			{
-				tempNodeList = (XMLNodeList)(o as ArrayList);
+				tempNodeList = (XMLNodeList)o;
 				isNodeList = true;
 				continue;
 			}
@@ -78,10 +78,8 @@ public class XMLNodeList : ArrayList
 {
 	public XMLNode Pop()
 	{
-		XMLNode last = null;
-		
 		// Throws on an empty list.
-		last = (XMLNode)this[Count - 1];
+		XMLNode last = (XMLNode)this[Count - 1];
 		Remove(last);
 
 		return last;

@@ -13,18 +13,15 @@ namespace WeldaNex {
 		/// </summary>
 		static JsonMapper ()
 		{
-			LitJson.JsonMapper.RegisterExporter<float>(new LitJson.ExporterFunc<float>((float obj, LitJson.JsonWriter writer) => {
+			LitJson.JsonMapper.RegisterExporter<float>((obj, writer) => {
 				writer.Write(System.Convert.ToDouble(obj));
-			}
-));
-			LitJson.JsonMapper.RegisterImporter<double, float>(new LitJson.ImporterFunc<double, float>((double input) => {
+			});
+			LitJson.JsonMapper.RegisterImporter<double, float>(input => {
 				return System.Convert.ToSingle(input);
-			}
-));
-			LitJson.JsonMapper.RegisterImporter<int, long>(new LitJson.ImporterFunc<int, long>((int input) => {
+			});
+			LitJson.JsonMapper.RegisterImporter<int, long>(input => {
 				return System.Convert.ToInt64(input);
-			}
-));
+			});
 		}
 		
 		public static T ToObject<T>(string json)

@@ -142,7 +142,7 @@ namespace App.Controller {
     }
 
     public void OnLWFEnd() {
-        RenvavoAPI.Instance.GetAppUpdateInfo(new GameAPI.Callback(GetAppUpdateInfoCallback), false);
+        RenvavoAPI.Instance.GetAppUpdateInfo(GetAppUpdateInfoCallback, false);
     }
 
     #endregion

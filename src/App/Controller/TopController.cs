@@ -57,11 +57,11 @@ namespace App.Controller {
             loginMessage = Session.LoginMessage;
             Session.ClearLoginMessage();
 
-            RenvavoAPI.Instance.GetShopItemList(new GameAPI.Callback(GetShopItemListCallback), false, true);
+            RenvavoAPI.Instance.GetShopItemList(GetShopItemListCallback, false, true);
 
             AdXTracking.SendAdXEvent(AppConfig.AdXClientId, "Tutorial_Clear", string.Empty, string.Empty);
         } else {
-            RenvavoAPI.Instance.Login(new GameAPI.Callback(LoginCallback), Session.CurrentLanguage, Session.DeviceToken, true);
+            RenvavoAPI.Instance.Login(LoginCallback, Session.CurrentLanguage, Session.DeviceToken, true);
         }
     }
 
@@ -92,7 +92,7 @@ namespace App.Controller {
 
     private void GetShopItem() {
         bgmPlayer.PlayAuto();
-        RenvavoAPI.Instance.GetShopItemList(new GameAPI.Callback(GetShopItemListCallback), false, true);
+        RenvavoAPI.Instance.GetShopItemList(GetShopItemListCallback, false, true);
     }
 
     private void GetShopItemListCallback(APIResponse resp) {
@@ -106,13 +106,13 @@ namespace App.Controller {
     }
 
     private void StartGetMessageList() {
-        RenvavoAPI.Instance.GetMessageList(new GameAPI.Callback(GetMessageListCallback), false, true);
+        RenvavoAPI.Instance.GetMessageList(GetMessageListCallback, false, true);
     }
 
     private void GetMessageListCallback(APIResponse resp) {
         if (ValidateResponseWhileStartup(resp)) {
             messageList = (MessageList)resp;
-            RenvavoAPI.Instance.GetUser(new GameAPI.Callback(GetUserCallback), false, true);
+            RenvavoAPI.Instance.GetUser(GetUserCallback, false, true);
         }
     }
 
@@ -145,7 +145,7 @@ namespace App.Controller {
     }
 
     private void ReloadUser() {
-        RenvavoAPI.Instance.GetUser(new GameAPI.Callback(GetUserCallback), false, true);
+        RenvavoAPI.Instance.GetUser(GetUserCallback, false, true);
     }
         #endregion
 

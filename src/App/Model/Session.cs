@@ -216,7 +216,7 @@ namespace App.Model
                 if (!string.IsNullOrEmpty(identifier)) {
                     int length = identifier.Length <= 24? identifier.Length: 24;
                     for (int n = 0; n < length; n++) {
-                        i += (int)identifier[n];
+                        i += identifier[n];
                     }
                 }
                 return i;

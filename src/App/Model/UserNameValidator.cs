@@ -78,8 +78,7 @@ namespace App.Model
 			{
 				foreach (var c in text) 
 				{
-					int i = (int) c;
-					if (i < 0x20 || i > 0x7e) {
+					if (c < 0x20 || c > 0x7e) {
 						throw new App.Model.ValidationException(string.Format(Localization.Get("validation_error_invalid_char")));
 					} 
 				}

@@ -14,7 +14,7 @@ namespace App.Widget
 			
 			if (button != null)
 			{
-				button.onClick.Add(new EventDelegate(new EventDelegate.Callback(OnPanelSelect)));
+				button.onClick.Add(new EventDelegate(OnPanelSelect));
 			}
 		}
 		
